@@ -190,7 +190,6 @@ namespace DataEntity.WebUI
 			comment = new CodeCommentStatement("<summary>保存实体</summary>",true);
 			myMethod.Comments.Add(comment);
 
-			myMethod = new CodeMemberMethod();
 			myMethod.Name = "Save";
 			myMethod.Attributes = MemberAttributes.Public | MemberAttributes.Static;
 			myMethod.ReturnType = null;

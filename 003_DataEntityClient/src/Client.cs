@@ -1,8 +1,6 @@
 using System;
-using DataEntity.DataBase;
 using DataEntity.ORM;
-using DataEntity.ORM.DynamicModel;
-using DataEntityClient.Model;
+using Sol.Model;
 
 namespace DataEntityClient
 {

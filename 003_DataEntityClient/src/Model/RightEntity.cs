@@ -1,6 +1,6 @@
 using DataEntity.ORM;
 
-namespace DataEntityClient.Model
+namespace Sol.Model
 {
 	/// <summary>
 	/// 权限表

@@ -1,0 +1,1 @@
+<%@ Application Codebehind="src/Global.aspx.cs" Inherits="DataEntity.WebUI.Global" %>

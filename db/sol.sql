@@ -1,0 +1,18 @@
+-- SOL 库结构：RightEntity、RoleEntity 所映射的表（可重复载入）
+CREATE SCHEMA IF NOT EXISTS SOL;
+
+-- 权限表
+CREATE TABLE IF NOT EXISTS SOL.RIGHT (
+	RIGHT_ID varchar PRIMARY KEY,
+	RIGHT_NAME varchar,
+	RIGHT_STATE int
+);
+
+-- 角色表
+CREATE TABLE IF NOT EXISTS SOL.ROLE (
+	ROLE_ID int PRIMARY KEY,
+	ROLE_NAME varchar,
+	ROLE_STATE int,
+	CAN_EDIT int,
+	REMARK varchar
+);
