@@ -3,12 +3,24 @@ using System.Data;
 using System.IO;
 using System.Web;
 using DataEntity.AppSetting;
+using DataEntity.DbService;
 using DataEntity.ORM;
 using Sol.Model;
 using Xunit;
 
 namespace DataEntity.Tests
 {
+	/// <summary>
+	/// RIGHT_STATE 为可空类型的 SOL.RIGHT 实体
+	/// </summary>
+	[Table("SOL.RIGHT")]
+	public class NullableRightEntity : BaseObject
+	{
+		[PrimaryKey("RIGHT_ID")]
+		public string RIGHT_ID { get; set; }
+		public int? RIGHT_STATE { get; set; }
+	}
+
 	/// <summary>
 	/// 库在 PostgreSQL 上经 OdbcDriver 的各项操作；每个测试只用并清理自己的 T_ 开头的行
 	/// </summary>
@@ -58,6 +70,40 @@ namespace DataEntity.Tests
 			Assert.Equal(1, one.RIGHT_STATE);
 			Assert.Null(oq.Retrieve(typeof(RightEntity), "T_NONE"));
 			Assert.Throws<Exception>(() => oq.Retrieve(typeof(RightEntity), "T_A1", "T_A2"));
+		}
+
+		[Fact]
+		public void NullablePropertyIsRead()
+		{
+			oop.Insert(Right("T_N1", "n1", 7));
+			Assert.Equal(7, ((NullableRightEntity)oq.Retrieve(typeof(NullableRightEntity), "T_N1")).RIGHT_STATE);
+			Assert.Equal(7, ((NullableRightEntity)oq.Select(typeof(NullableRightEntity), "RIGHT_ID = 'T_N1'")[0]).RIGHT_STATE);
+		}
+
+		/// <summary>
+		/// 在把反斜杠当作转义符的库上，以一个以反斜杠结尾的主键读取、修改、删除
+		/// </summary>
+		[Fact]
+		public void KeyEndingInBackslashOnEscapingDatabase()
+		{
+			string conn = AppSettingManager.getAppSetting("DataEntity.ConnectionString") + ";ConnSettings=SET standard_conforming_strings TO off";
+			ObjectOperator escapingOop = new ObjectOperator(conn);
+			oop.Insert(Right("T_K\\", "k", 1));
+
+			Assert.Equal("k", ((RightEntity)new ObjectQuery(conn).Retrieve(typeof(RightEntity), "T_K\\")).RIGHT_NAME);
+			Assert.Equal(1, escapingOop.Update(Right("T_K\\", "k2", 1)));
+			Assert.Equal("k2", NameOf("T_K\\"));
+			RightEntity key = new RightEntity();
+			key.RIGHT_ID = "T_K\\";
+			Assert.Equal(1, escapingOop.Remove(key));
+		}
+
+		[Fact]
+		public void ParameterisedStatementWithoutParametersRuns()
+		{
+			DbOperator db = new DbOperator(AppSettingManager.getAppSetting("DataEntity.DriverClass"), AppSettingManager.getAppSetting("DataEntity.ConnectionString"), false);
+			Assert.Equal(1, db.ExecNonQuery("INSERT INTO SOL.RIGHT (RIGHT_ID, RIGHT_NAME, RIGHT_STATE) VALUES ('T_P1', 'p', 1)", new string[0], new object[0]));
+			Assert.Equal("p", NameOf("T_P1"));
 		}
 
 		[Fact]

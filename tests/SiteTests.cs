@@ -1,9 +1,14 @@
+using System;
 using System.Collections.Specialized;
 using System.Configuration;
+using System.IO;
 using System.Net;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Web;
+using System.Web.Hosting;
 using DataEntity.ORM;
+using DataEntity.WebUI;
 using Sol.Model;
 using Xunit;
 
@@ -79,6 +84,57 @@ namespace DataEntity.Tests
 			html = Click("default.aspx", Click("default.aspx", html, "btnInsert"), "btnInsert");
 			Assert.Contains("页面出错[Page Error]", html);
 			Assert.Contains("duplicate key", html);
+		}
+
+		/// <summary>
+		/// 在另一个有应用程序路径的应用程序域里，以非本机的请求运行一个 PageBase 页面：
+		/// Init 事件照常触发，出错页不给出异常的详细信息
+		/// </summary>
+		[Fact]
+		public void PageBaseInitAndErrorPageForRemoteVisitor()
+		{
+			AppDomain domain = AppDomain.CreateDomain("PageBase", null, AppDomain.CurrentDomain.SetupInformation);
+			domain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory);
+			domain.SetData(".appVPath", "/");
+			try
+			{
+				domain.DoCallBack(RunRemotePage);
+				Assert.Equal(true, domain.GetData("init"));
+				string html = (string)domain.GetData("output");
+				Assert.Contains("页面出错[Page Error]", html);
+				Assert.DoesNotContain("T_SECRET", html);
+			}
+			finally
+			{
+				AppDomain.Unload(domain);
+			}
+		}
+
+		private static void RunRemotePage()
+		{
+			PageBase page = new PageBase();
+			page.Init += delegate { AppDomain.CurrentDomain.SetData("init", true); };
+			page.Load += delegate { throw new Exception("T_SECRET"); };
+			StringWriter output = new StringWriter();
+			HttpContext context = new HttpContext(new RemoteRequest(output));
+			page.ProcessRequest(context);
+			context.Response.Flush();
+			AppDomain.CurrentDomain.SetData("output", output.ToString());
+		}
+
+		/// <summary>
+		/// 来自另一台机器的请求
+		/// </summary>
+		private class RemoteRequest : SimpleWorkerRequest
+		{
+			public RemoteRequest(TextWriter output) : base("default.aspx", "", output)
+			{
+			}
+
+			public override string GetRemoteAddress()
+			{
+				return "192.0.2.1";
+			}
 		}
 	}
 }

@@ -32,11 +32,17 @@ namespace DataEntity.WebUI
 			//创建一个TextWriter
 			//用于写出源代码
 			TextWriter tw = new StreamWriter(className,false);
-			//调用GenerateCodeFor函数
-			//生成C#类并输出
-			GenerateCodeFor(tw,table,ns,usingNameSpaces);
-			//关闭流
-			tw.Close();
+			try
+			{
+				//调用GenerateCodeFor函数
+				//生成C#类并输出
+				GenerateCodeFor(tw,table,ns,usingNameSpaces);
+			}
+			finally
+			{
+				//关闭流
+				tw.Close();
+			}
 
 			return className;
 		}

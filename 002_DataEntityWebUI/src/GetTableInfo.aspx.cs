@@ -31,11 +31,17 @@ namespace DataEntity.WebUI
 		{
 			conn.Open();
 
-			object[] tableTypes = new object[4];
-			tableTypes[3] = "TABLE";
-			DataTable tbl = conn.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, tableTypes);
-
-			conn.Close();
+			DataTable tbl;
+			try
+			{
+				object[] tableTypes = new object[4];
+				tableTypes[3] = "TABLE";
+				tbl = conn.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, tableTypes);
+			}
+			finally
+			{
+				conn.Close();
+			}
 			return tbl;
 		}
 
@@ -43,11 +49,17 @@ namespace DataEntity.WebUI
 		{
 			conn.Open();
 
-			object[] cols = new object[4];
-			cols[2] = tableName;
-			DataTable tbl = conn.GetOleDbSchemaTable(OleDbSchemaGuid.Columns, cols);
-
-			conn.Close();
+			DataTable tbl;
+			try
+			{
+				object[] cols = new object[4];
+				cols[2] = tableName;
+				tbl = conn.GetOleDbSchemaTable(OleDbSchemaGuid.Columns, cols);
+			}
+			finally
+			{
+				conn.Close();
+			}
 			return tbl;
 		}
 

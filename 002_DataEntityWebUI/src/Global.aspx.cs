@@ -22,7 +22,7 @@ namespace DataEntity.WebUI
 		
 		protected void Application_Start(Object sender, EventArgs e)
 		{
-			APP_PATH=System.Web.HttpContext.Current.Request.ApplicationPath;
+			APP_PATH=System.Web.HttpRuntime.AppDomainAppVirtualPath;
 			if (APP_PATH=="") APP_PATH="/";
 			if (!APP_PATH.EndsWith("/")) APP_PATH+="/";
 		}

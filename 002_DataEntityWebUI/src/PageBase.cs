@@ -31,6 +31,8 @@ namespace  DataEntity.WebUI
 			//注册消息处理方法
 			this.Load+=new EventHandler(this.BasePage_Load);
 			this.Error += new EventHandler(this.BasePage_Error);
+
+			base.OnInit(e);
 		}
 
 		private void BasePage_Load(object sender, EventArgs e)
@@ -55,13 +57,18 @@ namespace  DataEntity.WebUI
 			strHTML.Append("		<td align=\"left\">\n");
 			strHTML.Append("<font style=\"font-size:30px;font-weight:bold;\">页面出错[Page Error]</font>\n");
 			strHTML.Append("<hr size=\"1\">\n");
-			strHTML.Append("本页尝试所做操作时发生了一个 " + Server.HtmlEncode(exc.GetType().ToString()) + " 类型的异常！<br>\n");              
+			//异常的详细信息只给本机的访问者看
+			if (Request.IsLocal)
+				strHTML.Append("本页尝试所做操作时发生了一个 " + Server.HtmlEncode(exc.GetType().ToString()) + " 类型的异常！<br>\n");              
 			strHTML.Append("<b>错误发生于[The error occurred in]：</b>" + Server.HtmlEncode(Request.Url.AbsoluteUri) + "<br>\n");
-			strHTML.Append("<b>错误源[Error Source]：</b>" + Server.HtmlEncode(exc.Source) + " 类型的意外！<br>\n");              
-			strHTML.Append("<b>出错信息[Error Message]：</b><font color=\"#cc0000\">" + Server.HtmlEncode(exc.Message) + "</font><br>\n");              
-			strHTML.Append("<b>引发异常的方法[Error Method]：</b>" + Server.HtmlEncode(Convert.ToString(exc.TargetSite)) + "<br>\n");              
-			strHTML.Append("<hr size=\"1\">\n");
-			strHTML.Append("<b>堆栈跟踪[Stack Trace]：</b><br>\n" + Server.HtmlEncode(exc.StackTrace).Replace("\n","<br>") + "\n");                            
+			if (Request.IsLocal)
+			{
+				strHTML.Append("<b>错误源[Error Source]：</b>" + Server.HtmlEncode(exc.Source) + " 类型的意外！<br>\n");              
+				strHTML.Append("<b>出错信息[Error Message]：</b><font color=\"#cc0000\">" + Server.HtmlEncode(exc.Message) + "</font><br>\n");              
+				strHTML.Append("<b>引发异常的方法[Error Method]：</b>" + Server.HtmlEncode(Convert.ToString(exc.TargetSite)) + "<br>\n");              
+				strHTML.Append("<hr size=\"1\">\n");
+				strHTML.Append("<b>堆栈跟踪[Stack Trace]：</b><br>\n" + Server.HtmlEncode(exc.StackTrace).Replace("\n","<br>") + "\n");                            
+			}
 			strHTML.Append("		</td>\n");
 			strHTML.Append("	</tr>\n");
 			strHTML.Append("</table>\n");
@@ -79,9 +86,12 @@ namespace  DataEntity.WebUI
 
 		private string FixMessage(string message)
 		{
+			message = message.Replace("\\","\\\\");
+			message = message.Replace("\r","");
 			message = message.Replace("\n","");
 			message = message.Replace("\"","\\\"");
-			message = message.Replace("'","'");
+			message = message.Replace("'","\\'");
+			message = message.Replace("</","<\\/");
 			return message;
 		}
 

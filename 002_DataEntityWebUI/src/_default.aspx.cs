@@ -77,10 +77,17 @@ namespace DataEntity.WebUI
 			right.RIGHT_ID="XXX";
 
 			oop.BeginTranscation();
+			try
+			{
+				oop.Remove(right);
 			
-			oop.Remove(right);
-			
-			oop.Commit();
+				oop.Commit();
+			}
+			catch
+			{
+				oop.Rollback();
+				throw;
+			}
 			
 			this.BindGrid();
 		}

@@ -81,6 +81,25 @@ namespace DataEntity.DbService
         }
 
         /// <summary>
+        /// 从带参数的 Select 语句获取一个 DataSet
+        /// </summary>
+        /// <param name="strSql">Select 语句</param>
+        /// <returns>包含 Select 结果的 DataSet</returns>
+        public DataSet Select(string strSql, string[] paramName, object[] paramValue)
+        {
+            try
+            {
+                for (int i = 0; i < paramName.Length; i++)
+                    this.driver.AddParameter(this.cmd, paramName[i], paramValue[i]);
+                return this.Select(strSql);
+            }
+            finally
+            {
+                this.cmd.Parameters.Clear();
+            }
+        }
+
+        /// <summary>
         /// 执行 SQL 语句，如 Insert、Update 或 Delete
         /// </summary>
         /// <param name="strSql">SQL 语句</param>
@@ -129,10 +148,7 @@ namespace DataEntity.DbService
                 {
                     this.driver.AddParameter(this.cmd, paramName[i], paramValue[i]);
                 }
-                if (paramName.Length > 0)
-                    ret = this.cmd.ExecuteNonQuery();
-
-                this.cmd.Parameters.Clear();
+                ret = this.cmd.ExecuteNonQuery();
 
                 if (_showSql)
                     DataEntity.Util.ServerUtil.Response.Write(strSql + "<br>");
@@ -146,6 +162,7 @@ namespace DataEntity.DbService
             }
             finally
             {
+                this.cmd.Parameters.Clear();
                 this.CloseConn();
             }
 
@@ -205,6 +222,7 @@ namespace DataEntity.DbService
             }
             catch (Exception ex)
             {
+                this.CloseConn();
                 string exMsg = ex.Message;
                 if (_showSql)
                     exMsg = exMsg + "<br>" + strSql + "<br>";
@@ -238,6 +256,7 @@ namespace DataEntity.DbService
             }
             catch (Exception ex)
             {
+                this.CloseConn();
                 string exMsg = ex.Message;
                 if (_showSql)
                     exMsg = exMsg + "<br>" + strSql + "<br>";
@@ -302,6 +321,7 @@ namespace DataEntity.DbService
             {
                 this.tran.Commit();
                 this.tran = null;
+                this.cmd.Transaction = null;
             }
             this.CloseConn();
         }
@@ -315,6 +335,7 @@ namespace DataEntity.DbService
             {
                 this.tran.Rollback();
                 this.tran = null;
+                this.cmd.Transaction = null;
             }
             this.CloseConn();
         }

@@ -21,7 +21,7 @@ namespace DataEntity.Driver
         {
             IDbDataParameter param;
 
-            if (!command.Parameters.Contains(paramName))
+            if (!command.Parameters.Contains(this.NamedPrefix + paramName))
             {
                 param = command.CreateParameter();
                 param.ParameterName = this.NamedPrefix + paramName;
@@ -30,7 +30,7 @@ namespace DataEntity.Driver
             }
             else
             {
-                param = (IDbDataParameter)command.Parameters[paramName];
+                param = (IDbDataParameter)command.Parameters[this.NamedPrefix + paramName];
                 param.Value = paramValue;
             }
 
@@ -40,7 +40,7 @@ namespace DataEntity.Driver
         {
             IDbDataParameter param;
 
-            if (!command.Parameters.Contains(paramName))
+            if (!command.Parameters.Contains(this.NamedPrefix + paramName))
             {
                 param = command.CreateParameter();
                 param.DbType = dbType;
@@ -50,7 +50,7 @@ namespace DataEntity.Driver
             }
             else
             {
-                param = (IDbDataParameter)command.Parameters[paramName];
+                param = (IDbDataParameter)command.Parameters[this.NamedPrefix + paramName];
                 param.Value = paramValue;
             }
 

@@ -31,6 +31,7 @@ namespace DataEntity.Migrations
             DropForeignKey("dbo.Materialy", "MernaJednotka_MernaJednotkaId", "dbo.MernaJednotkas");
             DropIndex("dbo.Materialy", new[] { "MernaJednotka_MernaJednotkaId" });
             RenameColumn(table: "dbo.Materialy", name: "MernaJednotka_MernaJednotkaId", newName: "MernaJednotkaId");
+            Sql("IF EXISTS (SELECT 1 FROM dbo.Materialy WHERE MernaJednotkaId IS NULL) BEGIN INSERT INTO dbo.MerneJednotky (Nazev) VALUES (NULL); UPDATE dbo.Materialy SET MernaJednotkaId = SCOPE_IDENTITY() WHERE MernaJednotkaId IS NULL END");
             AlterColumn("dbo.Materialy", "MernaJednotkaId", c => c.Int(nullable: false));
             CreateIndex("dbo.Materialy", "MernaJednotkaId");
             AddForeignKey("dbo.Materialy", "MernaJednotkaId", "dbo.MerneJednotky", "MernaJednotkaId", cascadeDelete: true);

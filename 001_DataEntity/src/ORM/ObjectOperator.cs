@@ -142,6 +142,7 @@ namespace DataEntity.ORM
                 throw new Exception("The object has not primary property.");
             }
             string filter = "";
+            object[] pkValues = new object[pks.Length];
             for (int i = 0; i < pks.Length; i++)
             {
                 if (!obj.DirtyPropNames.Contains(pks[i]))
@@ -149,14 +150,14 @@ namespace DataEntity.ORM
                     throw new Exception("The value of PrimaryKey property [" + objType.FullName + "." + pks[i] + "] is not set.");
                 }
 
-                object pkValue = AttributeOperator.GetPropValue(objEntity, pks[i]);
-                filter = filter + pks[i] + " = '" + Convert.ToString(pkValue).Replace("'", "''") + "' AND ";
+                pkValues[i] = Convert.ToString(AttributeOperator.GetPropValue(objEntity, pks[i]));
+                filter = filter + pks[i] + " = " + (this.paramPrefix != string.Empty ? this.paramPrefix + pks[i] : "?") + " AND ";
             }
             filter = filter.Substring(0, filter.Length - 5);
             string tableName = AttributeOperator.GetTableName(objType);
             string sql = SqlBuilder.BuildDeleteSql(tableName, filter);
 
-            return this.dbOpr.ExecNonQuery(sql);
+            return this.dbOpr.ExecNonQuery(sql, pks, pkValues);
         }
 
         /// <summary>
@@ -221,8 +222,9 @@ namespace DataEntity.ORM
                 }
             }
 
-            String[] dirtyPros = new String[obj.DirtyPropNames.Count];
-            object[] dirtyValues = new object[obj.DirtyPropNames.Count];
+            String[] dirtyPros = new String[obj.DirtyPropNames.Count + pks.Length];
+            object[] dirtyValues = new object[obj.DirtyPropNames.Count + pks.Length];
+            int k = obj.DirtyPropNames.Count;
             string filter = "";
             for (int i = 0; i < obj.DirtyPropNames.Count; i++)
             {
@@ -243,7 +245,9 @@ namespace DataEntity.ORM
                 {
                     if (pks[j] == dirtyProp)
                     {
-                        filter = filter + pks[j] + " = '" + Convert.ToString(dirtyValue).Replace("'", "''") + "' AND ";
+                        filter = filter + pks[j] + " = " + (this.paramPrefix != string.Empty ? this.paramPrefix + "PK_" + pks[j] : "?") + " AND ";
+                        dirtyPros[k] = "PK_" + pks[j];
+                        dirtyValues[k++] = Convert.ToString(dirtyValue);
                     }
                 }
             }

@@ -143,14 +143,14 @@ namespace DataEntity.ORM
 			string filter = "";
 			for(int i = 0; i < keys.Length; i++)
 			{
-				filter += keys[i] + " = " + "'" + Convert.ToString(primaryKeyValues[i]).Replace("'", "''") + "'" + " AND ";
+				filter += keys[i] + " = " + (this.paramPrefix != string.Empty ? this.paramPrefix + keys[i] : "?") + " AND ";
 			}
 			filter = filter.Substring(0, filter.Length - 5);
 
             string tblename = AttributeOperator.GetTableName(objType);
             string sql = SqlBuilder.BuildSelectSql(tblename, filter, null);
 			
-            DataTable table = dbOpr.Select(sql).Tables[0];
+            DataTable table = dbOpr.Select(sql, keys, Array.ConvertAll<object, string>(primaryKeyValues, Convert.ToString)).Tables[0];
             PropertyInfo[] entityProperties = objType.GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
 			if(table.Rows.Count > 0)
             {
@@ -161,7 +161,7 @@ namespace DataEntity.ORM
 					object value = null;
 					if( table.Rows[0][columnName].GetType().Name != "DBNull" )
 					{
-						value = Convert.ChangeType(table.Rows[0][columnName], entityProperties[i].PropertyType);
+						value = Convert.ChangeType(table.Rows[0][columnName], Nullable.GetUnderlyingType(entityProperties[i].PropertyType) ?? entityProperties[i].PropertyType);
 					}  
 					entityProperties[i].SetValue(vo, value, null);
 				}
@@ -207,7 +207,7 @@ namespace DataEntity.ORM
                         object value = null;
                         if (table.Rows[i][columnName].GetType().Name != "DBNull")
                         {
-                            value = Convert.ChangeType(table.Rows[i][columnName], entityProperties[j].PropertyType);
+                            value = Convert.ChangeType(table.Rows[i][columnName], Nullable.GetUnderlyingType(entityProperties[j].PropertyType) ?? entityProperties[j].PropertyType);
                         }
                         entityProperties[j].SetValue(vos[i], value, null);
                     }
@@ -251,7 +251,7 @@ namespace DataEntity.ORM
                         object value = null;
                         if (table.Rows[i][columnName].GetType().Name != "DBNull")
                         {
-                            value = Convert.ChangeType(table.Rows[i][columnName], entityProperties[j].PropertyType);
+                            value = Convert.ChangeType(table.Rows[i][columnName], Nullable.GetUnderlyingType(entityProperties[j].PropertyType) ?? entityProperties[j].PropertyType);
                         }
                         entityProperties[j].SetValue(vos[i], value, null);
                     }
@@ -292,7 +292,7 @@ namespace DataEntity.ORM
                         object value = null;
                         if (table.Rows[i][columnName].GetType().Name != "DBNull")
                         {
-                            value = Convert.ChangeType(table.Rows[i][columnName], entityProperties[j].PropertyType);
+                            value = Convert.ChangeType(table.Rows[i][columnName], Nullable.GetUnderlyingType(entityProperties[j].PropertyType) ?? entityProperties[j].PropertyType);
                         }
                         entityProperties[j].SetValue(vos[i], value, null);
                     }
