@@ -1,1 +1,1 @@
-<%@ Application Codebehind="src/Global.aspx.cs" Inherits="DataEntity.WebUI.Global" %>
+<%@ Application Codebehind="src/Global.asax.cs" Inherits="DataEntity.WebUI.Global" %>
