@@ -5,7 +5,6 @@ using System.Data;
 using System.CodeDom;
 using System.CodeDom.Compiler;
 using Microsoft.CSharp;
-using System.Collections;
 
 namespace DataEntity.WebUI
 {
@@ -26,7 +25,7 @@ namespace DataEntity.WebUI
 		/// <returns>生成的C#源码文件</returns>
 		public static string CreateEntityClassFile(DataTable table, string ns, string[] usingNameSpaces, string filePath)
 		{
-			string className=((Hashtable)table.ExtendedProperties)["ClassName"].ToString();
+			string className=table.ExtendedProperties["ClassName"].ToString();
 			className=filePath+className+".cs";
 
 			//创建一个TextWriter
@@ -50,7 +49,7 @@ namespace DataEntity.WebUI
 		//construct a class for a data table 
 		private static void GenerateCodeFor(TextWriter w, DataTable table, string nameSpace, string[] usingNameSpaces)
 		{
-			string className=((Hashtable)table.ExtendedProperties)["ClassName"].ToString();
+			string className=table.ExtendedProperties["ClassName"].ToString();
 			string actionClassName=className + "Action";
 
 			CSharpCodeProvider codeProvider = new CSharpCodeProvider(); 
@@ -83,7 +82,7 @@ namespace DataEntity.WebUI
 			
 			///////////////////////////////////
 			//内容创建初始化		
-			CodeCommentStatement comment = new CodeCommentStatement("<summary>" + ((Hashtable)table.ExtendedProperties)["Comments"].ToString() + "</summary>",true);
+			CodeCommentStatement comment = new CodeCommentStatement("<summary>" + table.ExtendedProperties["Comments"].ToString() + "</summary>",true);
 
 			//创建Entity类（代码实体类）
 			//创建指定名称的类
@@ -263,7 +262,7 @@ namespace DataEntity.WebUI
 
 			//添加字段属性
 			for (int i = 0;i < table.Columns.Count;i++){
-				if(((Hashtable)table.Columns[i].ExtendedProperties)["Key"]!=null)
+				if(table.Columns[i].ExtendedProperties["Key"]!=null)
 				{
 					myMethod.Parameters.Add(new CodeParameterDeclarationExpression(table.Columns[i].DataType,table.Columns[i].Caption));
 					myexp = new CodeSnippetExpression("obj." + table.Columns[i].Caption + "=" + table.Columns[i].Caption);

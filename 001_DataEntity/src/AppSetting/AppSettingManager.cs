@@ -14,8 +14,7 @@ namespace DataEntity.AppSetting
 		/// <returns></returns>
 		public static string getAppSetting(string key) 
 		{
-			string driverClass = ConfigurationSettings.AppSettings[key];
-			return driverClass;
+			return ConfigurationSettings.AppSettings[key];
 		}
 
 		/// <summary>
@@ -25,8 +24,7 @@ namespace DataEntity.AppSetting
 		/// <returns></returns>
 		public static string getAppSetting(int index) 
 		{
-			string driverClass = ConfigurationSettings.AppSettings[index];
-			return driverClass;
+			return ConfigurationSettings.AppSettings[index];
 		}
 	}
 }

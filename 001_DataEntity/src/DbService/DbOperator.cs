@@ -34,7 +34,7 @@ namespace DataEntity.DbService
         public DbOperator(String driverType, String connString, bool showSql)
         {
             DriverFactory df = DriverFactory.GetInstance();
-            driver = (IDriver)df.CreateDriver(driverType);
+            driver = df.CreateDriver(driverType);
             this.connString = connString;
 
             _NamedPrefix = this.driver.NamedPrefix;

@@ -32,7 +32,7 @@ namespace DataEntity.ORM
         {
             if (propName != null)
                 propName = propName.Trim();
-            if (propName != null && propName != string.Empty && propName != "" && !_dirtyPropNames.Contains(propName))
+            if (propName != null && propName != string.Empty && !_dirtyPropNames.Contains(propName))
                 _dirtyPropNames.Add(propName);
         }
 

@@ -67,8 +67,7 @@ namespace DataEntity.ORM
 
         public int ExecuteSql(string theSql)
         {
-            int ret = this.dbOpr.ExecNonQuery(theSql);
-            return ret;
+            return this.dbOpr.ExecNonQuery(theSql);
         }
 
         /// <summary>
