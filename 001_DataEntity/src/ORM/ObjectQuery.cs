@@ -147,8 +147,8 @@ namespace DataEntity.ORM
 			}
 			filter = filter.Substring(0, filter.Length - 5);
 
-            string tblename = AttributeOperator.GetTableName(objType);
-            string sql = SqlBuilder.BuildSelectSql(tblename, filter, null);
+            string tableName = AttributeOperator.GetTableName(objType);
+            string sql = SqlBuilder.BuildSelectSql(tableName, filter, null);
 			
             DataTable table = dbOpr.Select(sql, keys, Array.ConvertAll<object, string>(primaryKeyValues, Convert.ToString)).Tables[0];
             PropertyInfo[] entityProperties = objType.GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
@@ -190,8 +190,8 @@ namespace DataEntity.ORM
         /// </returns>
         public object[] Select(Type objType, string filter, string order)
         {
-            string tblename = AttributeOperator.GetTableName(objType);
-            string sql = SqlBuilder.BuildSelectSql(tblename, filter, order);
+            string tableName = AttributeOperator.GetTableName(objType);
+            string sql = SqlBuilder.BuildSelectSql(tableName, filter, order);
             DataTable table = dbOpr.Select(sql).Tables[0];
             PropertyInfo[] entityProperties = objType.GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
             if (table.Rows.Count > 0)
@@ -234,8 +234,8 @@ namespace DataEntity.ORM
         /// </returns>
         public object[] Select(Type objType, string filter)
         {
-            string tblename = AttributeOperator.GetTableName(objType);
-            string sql = SqlBuilder.BuildSelectSql(tblename, filter, null);
+            string tableName = AttributeOperator.GetTableName(objType);
+            string sql = SqlBuilder.BuildSelectSql(tableName, filter, null);
             DataTable table = dbOpr.Select(sql).Tables[0];
             PropertyInfo[] entityProperties = objType.GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
             if (table.Rows.Count > 0)
@@ -275,8 +275,8 @@ namespace DataEntity.ORM
         /// </returns>
         public object[] Select(Type objType)
         {
-            string tblename = AttributeOperator.GetTableName(objType);
-            string sql = SqlBuilder.BuildSelectSql(tblename, null, null);
+            string tableName = AttributeOperator.GetTableName(objType);
+            string sql = SqlBuilder.BuildSelectSql(tableName, null, null);
             DataTable table = dbOpr.Select(sql).Tables[0];
             PropertyInfo[] entityProperties = objType.GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
             if (table.Rows.Count > 0)
@@ -333,8 +333,8 @@ namespace DataEntity.ORM
         /// </returns>
         public DataTable SelectToDataTable(Type objType, string filter, string order)
         {
-            string tblename = AttributeOperator.GetTableName(objType);
-            string sql = SqlBuilder.BuildSelectSql(tblename, filter, order);
+            string tableName = AttributeOperator.GetTableName(objType);
+            string sql = SqlBuilder.BuildSelectSql(tableName, filter, order);
             return dbOpr.Select(sql).Tables[0];
         }
 
@@ -352,8 +352,8 @@ namespace DataEntity.ORM
         /// </returns>
         public DataTable SelectToDataTable(Type objType, string filter)
         {
-            string tblename = AttributeOperator.GetTableName(objType);
-            string sql = SqlBuilder.BuildSelectSql(tblename, filter, null);
+            string tableName = AttributeOperator.GetTableName(objType);
+            string sql = SqlBuilder.BuildSelectSql(tableName, filter, null);
             return dbOpr.Select(sql).Tables[0];
         }
 
@@ -368,8 +368,8 @@ namespace DataEntity.ORM
         /// </returns>
         public DataTable SelectToDataTable(Type objType)
         {
-            string tblename = AttributeOperator.GetTableName(objType);
-            string sql = SqlBuilder.BuildSelectSql(tblename, null, null);
+            string tableName = AttributeOperator.GetTableName(objType);
+            string sql = SqlBuilder.BuildSelectSql(tableName, null, null);
             return dbOpr.Select(sql).Tables[0];
         }
 
